@@ -38,7 +38,6 @@ namespace TBSGamma
                 gammaDataDepth = grayDepth;
             }
 
-            issucceed = true;
             GainGammaTable gain_gamma_table = new GainGammaTable();
             DataConfig dataconfig = new DataConfig
             {
@@ -49,13 +48,13 @@ namespace TBSGamma
                 lumratio = gammaParameters.lumratio,
                 lowgray_set = gammaParameters.lowgray_set,
                 gamma_max = gammaParameters.gamma_max,
-                precision_gray = (Is22BitOpen == 1 ? true : false),
-                low_effect = (gammaParameters.low_effect == 0 ? true : false),
-                new_data_path_process = IsNewNonLinearProceOpen == 1 ? true : false
+                precision_gray = Is22BitOpen == 1,
+                low_effect = gammaParameters.low_effect == 0,
+                new_data_path_process = IsNewNonLinearProceOpen == 1
             };
             int[] gamma_tabke_tmp;
 
-            issucceed = gain_gamma_table.GetGammaTable(out gamma_tabke_tmp, ref dataconfig) == issucceed ? issucceed : false;
+            issucceed = gain_gamma_table.GetGammaTable(out gamma_tabke_tmp, ref dataconfig);
 
             Dictionary<bool, int[]> dicGamma = new Dictionary<bool, int[]>();
             dicGamma.Add(dataconfig.precision_gray, gamma_tabke_tmp);
@@ -68,7 +67,6 @@ namespace TBSGamma
         {
             Dictionary<GammaSource, List<Dictionary<bool, int[]>>> dicGammaAll16Bit = new Dictionary<GammaSource, List<Dictionary<bool, int[]>>>();
             List<Dictionary<bool, int[]>> gammalist = new List<Dictionary<bool, int[]>>();
-            dicGammaAll16Bit.Clear();
 
             bool success;
             GammaParameter inputGammaParam;
@@ -76,7 +74,7 @@ namespace TBSGamma
             //每一帧的gamma 生成是固定的，需要进行查表处理
             int[] gamma_depth = new int[2];
 
-            gamma_depth[0] = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.GrayDepth;
+            gamma_depth[0] = CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.GrayDepth;
             gamma_depth[1] = 18;
 
             inputGammaParam.IsXBit = true;
@@ -84,10 +82,10 @@ namespace TBSGamma
             // 优化的低灰阶处理方法，假设客户是通过从软件实时，需要设置为0默认为1
             inputGammaParam.low_effect = ConstFunctionList.Instance.Low_effect ? 0 : 1;
 
-            inputGammaParam.gamma_max = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.MaxGamma; //当前gamma能表示的最大数值
-            inputGammaParam.GrayScale = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.GrayDepth; //面板灰阶位深
+            inputGammaParam.gamma_max = CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.MaxGamma; //当前gamma能表示的最大数值
+            inputGammaParam.GrayScale = CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.GrayDepth; //面板灰阶位深
             inputGammaParam.lowgray_set = lowgray_set;
-            inputGammaParam.gammaValue = double.Parse(CommonConstValue.Instance.ReceiverCardInstance.VarData.DisplayParam.Gamma.RGammaInfo.Value.ToString()); ;  //Gamma值;
+            inputGammaParam.gammaValue = CommonConstValue.Instance.ReceiverCardInstance.VarData.DisplayParam.Gamma.RGammaInfo.Value;  //Gamma值;
 
             //gamma_comp指的是gamma补偿
             inputGammaParam.data_path_bit_depth = inputGammaParam.GrayScale;
@@ -96,7 +94,7 @@ namespace TBSGamma
             inputGammaParam.input_source_bit = -1;
 
             //芯片20bit和22bit，20bit亮色度1/3  22BIT亮色度为原始色度
-            inputGammaParam.panel_bit_depth = (int)CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.GrayDepth;
+            inputGammaParam.panel_bit_depth = CommonConstValue.Instance.ReceiverCardInstance.ConstData.CapabilityParam.GrayDepth;
             inputGammaParam.precision_gray = ConstFunctionList.Instance.IsSupport18BitGamma ? 1 : 0;
             inputGammaParam.new_data_path_process = 1;
 
@@ -141,10 +139,8 @@ namespace TBSGamma
 
         //根据最大的有效的G值最高位索引确定实际使用面板的gray
         //将最大gamma值按所有bit位从低到高，开始查找从低到高的有效位数，将其作为灰阶位深度返回
-        public byte GetGrayScaleByGclkNumPerRef(int maxGammaValue)
+        public byte GetGrayScaleByGclkNumPerRef(int maxGamma)
         {
-            int maxGamma = maxGammaValue;
-
             byte grayScale = 12;
             if (maxGamma < 2048)
             {
