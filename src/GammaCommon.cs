@@ -52,12 +52,12 @@ namespace TBSGamma
                 low_effect = gammaParameters.low_effect == 0,
                 new_data_path_process = IsNewNonLinearProceOpen == 1
             };
-            int[] gamma_tabke_tmp;
+            int[] gamma_table_tmp;
 
-            issucceed = gain_gamma_table.GetGammaTable(out gamma_tabke_tmp, ref dataconfig);
+            issucceed = gain_gamma_table.GetGammaTable(out gamma_table_tmp, ref dataconfig);
 
             Dictionary<bool, int[]> dicGamma = new Dictionary<bool, int[]>();
-            dicGamma.Add(dataconfig.precision_gray, gamma_tabke_tmp);
+            dicGamma.Add(dataconfig.precision_gray, gamma_table_tmp);
 
             return dicGamma;
         }
